@@ -163,7 +163,6 @@ public class MagnetManager : MonoBehaviour
     /// </summary>
     void ApplyMagneticForce(Magnet_Player magnetPlayer)
     {
-        Vector3 force = Vector3.zero;
         // Re-queried every tick so magnets spawned or destroyed since Start are included.
         magnet = new List<Magnet>(FindObjectsOfType<Magnet>());
         player = new List<Magnet_Player>(FindObjectsOfType<Magnet_Player>());
@@ -178,11 +177,10 @@ public class MagnetManager : MonoBehaviour
                 float forceAmount = otherMagnet.GetForceMultiplier() * magnetPlayer.charge * otherMagnet.charge / Mathf.Pow(dist, 2);
                 Vector3 direction = magnetPlayer.transform.position - otherMagnet.transform.position;
                 direction.Normalize();
-                // Force accumulates across the loop, so a magnet in range applies the sum of all
-                // magnets checked so far, not only its own share.
-                force += forceAmount * direction * cycleInterval;
-                // Zero distance gives a NaN direction or infinite force; the whole sum is dropped
-                // in that case.
+                // Each magnet's force stands on its own; only a magnet in range applies it.
+                Vector3 force = forceAmount * direction * cycleInterval;
+                // Zero distance gives a NaN direction or infinite force; that magnet's force is
+                // dropped in that case.
                 if (float.IsNaN(force.x)) force = Vector3.zero;
 
                 if (dist < otherMagnet.distanceEffect)

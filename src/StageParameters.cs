@@ -153,8 +153,8 @@ public class StageParameters : MonoBehaviour
             }
 
             // GetInt returns 0 for an unset key, so the first completion writes whenever
-            // nextSceneToLoad is positive.
-            if (nextSceneToLoad > PlayerPrefs.GetInt(stageReached))
+            // nextStageToUnlock is positive; replaying an earlier stage never lowers it.
+            if (nextStageToUnlock > PlayerPrefs.GetInt(stageReached))
             {
                 PlayerPrefs.SetInt(stageReached, nextStageToUnlock);
             }
