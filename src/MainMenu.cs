@@ -156,11 +156,11 @@ public class MainMenu : MonoBehaviour
             }
 
             // This check runs after the entry at creditIndex has been shown, so the last credit
-            // gets its full time before the panel returns to the main menu. An empty CreditsList
-            // throws on the indexing above before this is reached.
+            // gets its full time before the panel returns to the main menu, whose music plays
+            // again. An empty CreditsList throws on the indexing above before this is reached.
             if (creditIndex >= CreditsList.Count)
             {
-                Button_MainMenu();
+                Button_Return();
             }
         }
 

@@ -53,6 +53,8 @@ public class MainMenuTests : Play
         Run("wait 5.2");
         Assert.True(Shown("Main Menu Panel"));
         Assert.False(Shown("Credits Panel"));
+        string log = output.ToString();
+        Assert.Contains("Plays Menu Music", log.Substring(log.IndexOf("Stops Menu Music")));
     }
 
     [Fact]
