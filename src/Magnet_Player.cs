@@ -155,6 +155,9 @@ public class Magnet_Player : Magnet
     //  and launches the object
     void OnMouseUp()
     {
+        // Only a release that ends a drag launches; a press made while paused started none.
+        if (clickedOn == false) return;
+
         // Release re-enables the spring so it pulls the magnet back toward the anchor and flings
         // it.
         spring.enabled = true;

@@ -28,6 +28,8 @@ public class MagnetPlayerTests : Play
     public void DraggingAndLettingGoFlingsThePlayerWithTheLaunchSound()
     {
         Open(3);
+        Run("press \"Game Manager\" OnPause", "click 312 540", "press \"Game Manager\" OnPause");
+        Assert.DoesNotContain("Plays LaunchSfx", output.ToString());
         Run("mouse 312 540", "down", "frame", "mouse 204 540", "frame");
         Assert.Equal(-7, Player.position.x, 3);
         Assert.True(Shown("Arrow Marker"));
