@@ -40,14 +40,15 @@ public class Dialogue : MonoBehaviour
         {
             Vector3 pos = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
 
-            if (GetComponent<Collider2D>().OverlapPoint(pos))
+            // A tap advances once, in the frame the finger goes down.
+            if (Input.GetTouch(0).phase == TouchPhase.Began && GetComponent<Collider2D>().OverlapPoint(pos))
             {
                 ClickNextDialogue();
             }
         }
-
-        // Any mouse click advances, not only clicks on this object's collider.
-        if (Input.GetMouseButtonDown(0))
+        // Any mouse click advances, not only clicks on this object's collider; the click that a
+        // touch simulates is not counted again.
+        else if (Input.GetMouseButtonDown(0))
         {
             ClickNextDialogue();
         }

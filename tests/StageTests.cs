@@ -14,6 +14,11 @@ public class DialogueTests : Play
         Assert.False(Shown("Dialogue"));
         Assert.Equal(1, Time.timeScale);
 
+        // A tap held three frames, with the click a touch device simulates, goes on by one.
+        Open(2);
+        Run("touch 100 100", "mouse 100 100", "down", "frame 3", "lift", "up", "frame");
+        Assert.Equal(1, Get<Dialogue>("Dialogue").dialogueIndex);
+
         Open(1);
         Run("press \"Main Menu\" Button_Options", "set Tutorial off", "frame");
         Open(2);

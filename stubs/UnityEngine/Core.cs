@@ -19,13 +19,17 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => Engine.buttonDown;
         public static bool GetMouseButtonUp(int button) => Engine.buttonUp;
         public static int touchCount => Engine.Touch == null ? 0 : 1;
-        public static Touch GetTouch(int index) => new Touch { position = Engine.Touch.Value };
+        public static Touch GetTouch(int index) => new Touch { position = Engine.Touch.Value, phase = Engine.touchBegan ? TouchPhase.Began : TouchPhase.Moved };
     }
 
     public struct Touch
     {
         public Vector2 position;
+        public TouchPhase phase;
     }
+
+    /// <summary>Began in the frame the finger goes down, Moved while it stays.</summary>
+    public enum TouchPhase { Began, Moved }
 
     public static class Screen
     {
