@@ -280,7 +280,7 @@ public class MagnetManager : MonoBehaviour
         PlayerPrefs.SetFloat(musicVolume, musicSlider.value);
         PlayerPrefs.SetFloat(soundVolume, soundSlider.value);
 
-        levelText.text = SceneManager.GetActiveScene().name.ToString();
+        levelText.text = SceneManager.GetActiveScene().name;
     }
 
     #endregion
@@ -333,7 +333,7 @@ public class MagnetManager : MonoBehaviour
         hasLaunched = false;
         startButton.SetActive(false);
 
-        GameObject go = Instantiate(respawnPlayer, SpawnPosition.transform.position, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(respawnPlayer, SpawnPosition.transform.position, Quaternion.identity);
         player[0] = go.GetComponentInChildren<Magnet_Player>();
 
         StartCoroutine(Cycle(player[0]));

@@ -204,7 +204,7 @@ public class RadialMenu : MonoBehaviour
     /// </summary>
     private void CreateNorth(Vector3 _position)
     {
-        Magnet northMagnet = (Magnet)Instantiate(createNorth, _position, Quaternion.identity);
+        Magnet northMagnet = Instantiate(createNorth, _position, Quaternion.identity);
         magnetManager.storedMagnets.Add(northMagnet);
         magnetManager.numberOfMagnets++;
         powerUps.staticMagnetCount--;
@@ -213,7 +213,7 @@ public class RadialMenu : MonoBehaviour
 
     private void CreateSouth(Vector3 _position)
     {
-        Magnet southMagnet = (Magnet)Instantiate(createSouth, _position, Quaternion.identity);
+        Magnet southMagnet = Instantiate(createSouth, _position, Quaternion.identity);
         magnetManager.storedMagnets.Add(southMagnet);
         magnetManager.numberOfMagnets++;
         powerUps.staticMagnetCount--;
@@ -222,7 +222,7 @@ public class RadialMenu : MonoBehaviour
 
     private void CreateElectroMagnet(Vector3 _position)
     {
-        Magnet electroMagnet = (Magnet)Instantiate(createElectroMagnet, _position, Quaternion.identity);
+        Magnet electroMagnet = Instantiate(createElectroMagnet, _position, Quaternion.identity);
         magnetManager.storedMagnets.Add(electroMagnet);
         magnetManager.numberOfMagnets++;
         powerUps.electroMagnetCount--;
