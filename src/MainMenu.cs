@@ -121,10 +121,10 @@ public class MainMenu : MonoBehaviour
     void Update()
     {
         // Sliders are expected in the 0..1 range. The cast truncates, so 0.456 shows as 45%.
-        int num = (int)(musicSlider.value * 100);
-        int num2 = (int)(soundSlider.value * 100);
-        musicValue.text = num.ToString() + "%";
-        soundValue.text = num2.ToString() + "%";
+        int musicVolumeValue = (int)(musicSlider.value * 100);
+        int soundVolumeValue = (int)(soundSlider.value * 100);
+        musicValue.text = musicVolumeValue.ToString() + "%";
+        soundValue.text = soundVolumeValue.ToString() + "%";
 
         // Volumes are written to PlayerPrefs every frame, so slider changes persist without a
         // separate save step.
@@ -291,20 +291,20 @@ public class MainMenu : MonoBehaviour
         {
             float length = 300;
             float height = 30;
-            float offset1 = Screen.width / 2 - length / 2;
+            float barLeft = Screen.width / 2 - length / 2;
             // Puts the bar a quarter of the screen height above the bottom edge, centred
             // horizontally.
-            float offset2 = Screen.height - Screen.height / 4;
+            float barTop = Screen.height - Screen.height / 4;
 
             // Rotation per frame grows with load progress, so the icon spins faster as the scene
             // nears completion.
             loadIcon.transform.Rotate(0, 0, async.progress * 100);
             // The full bar is drawn first and the empty bar on top of it at full width, so the
             // empty texture needs transparency for the fill to show.
-            GUI.DrawTexture(new Rect(offset1, offset2, length * async.progress, height), fullProgressBar);
-            GUI.DrawTexture(new Rect(offset1, offset2, length, height), emptyProgressBar);
+            GUI.DrawTexture(new Rect(barLeft, barTop, length * async.progress, height), fullProgressBar);
+            GUI.DrawTexture(new Rect(barLeft, barTop, length, height), emptyProgressBar);
             GUI.skin.label.alignment = TextAnchor.MiddleCenter;
-            GUI.Label(new Rect(offset1, offset2, length, height),
+            GUI.Label(new Rect(barLeft, barTop, length, height),
                 string.Format("{0:N0}%", async.progress * 100)); // Value -> async.progress * 100
         }
     }
