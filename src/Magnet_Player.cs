@@ -195,20 +195,20 @@ public class Magnet_Player : Magnet
 
     void MouseDragging()
     {
-        Vector3 temp = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        Vector2 deltaPos = temp - anchorPosition.transform.position;
+        Vector3 worldPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        Vector2 deltaPos = worldPosition - anchorPosition.transform.position;
 
         // Beyond the reach, the position is clamped onto the ray from the anchor at maxStretch,
         // keeping the drag direction.
         if (deltaPos.sqrMagnitude > maxStretchSqr)
         {
             rayToMouse.direction = deltaPos;
-            temp =     rayToMouse.GetPoint(maxStretch);
+            worldPosition =     rayToMouse.GetPoint(maxStretch);
         }
 
         // Camera conversion keeps the camera's z; flattening keeps the magnet in the 2D plane.
-        temp.z = 0f;
-        transform.position = temp;
+        worldPosition.z = 0f;
+        transform.position = worldPosition;
 
         #region New Aiming System
 
@@ -233,22 +233,22 @@ public class Magnet_Player : Magnet
     void TouchDragging()
     {
         //Stores the touch
-        Vector3 temp = Input.GetTouch(0).position;
+        Vector3 touchPosition = Input.GetTouch(0).position;
 
         //Converts the touch to a world space
-        Vector3 temp1 = Camera.main.ScreenToWorldPoint(temp);
+        Vector3 worldPosition = Camera.main.ScreenToWorldPoint(touchPosition);
 
         //Calculates the direction of the drag for the magnet.
-        Vector2 deltaPos = temp1 - anchorPosition.transform.position;
+        Vector2 deltaPos = worldPosition - anchorPosition.transform.position;
 
         if (deltaPos.sqrMagnitude > maxStretchSqr)
         {
             rayToMouse.direction = deltaPos;
-            temp1 = rayToMouse.GetPoint(maxStretch);
+            worldPosition = rayToMouse.GetPoint(maxStretch);
         }
 
-        temp1.z = 0f;
-        transform.position = temp1;
+        worldPosition.z = 0f;
+        transform.position = worldPosition;
 
         #region New Aiming System
 
